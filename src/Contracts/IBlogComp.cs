@@ -1,0 +1,33 @@
+using LiteBlog.Common.Entities;
+using System.Collections.Generic;
+using LiteBlog.Components.Enums;
+
+namespace LiteBlog.Components.Contracts
+{
+    /// <summary>
+    /// Published post listings and the publish/unpublish workflow between drafts and posts.
+    /// </summary>
+    public interface IBlogComp : IComp<PostInfo, string>
+    {
+        List<PostInfo> GetPostsByCategory(string catId);
+        List<PostInfo> GetPostsByTag(string tagId);
+        List<PostInfo> GetPostsByMonth(int year, int month);
+        List<PostInfo> GetPostsByAuthor(string author);
+
+        List<PostInfo> GetPublished();
+
+        /// <summary>
+        /// The second file id is returned through the out parameter alongside the existence check.
+        /// </summary>
+        bool PostExists(string fileId, out string fileId2);
+        void DeleteAttachments(string fileId);
+
+        MethodResult Publish(DraftPost draftPost);
+        /// <summary>
+        /// Returns the id of the draft created from the unpublished post.
+        /// </summary>
+        MethodResult Unpublish(string fileId, out string draftId);
+
+        MethodResult PublishScheduled();
+    }
+}

@@ -1,0 +1,12 @@
+using System.ServiceModel.Syndication;
+
+namespace LiteBlog.Components.Contracts
+{
+    /// <summary>
+    /// Builds the syndication feed.
+    /// </summary>
+    public interface IFeedComp
+    {
+        SyndicationFeed GetFeed();
+    }
+}
