@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using LiteBlog.Common.Components;
 using LiteBlog.Common.Entities;
-using LiteBlog.Common.Helpers;
-using LiteBlog.Common.Namings;
 using LiteBlog.Components.Contracts;
 using LiteBlog.Components.Enums;
 using LiteBlog.Components.Helpers;
@@ -54,9 +52,9 @@ namespace LiteBlog.Components
  
             // The stored text is the raw input, copied as is.
             comment.Text = comment.RawComment;
-            // Only author comments with moderation off are approved at once; every other comment
-            // waits for approval.
-            comment.IsApproved = !moderate && comment.IsAuthor;
+            // With moderation off every comment is approved at once; with it on, only the author's
+            // own comments are, and every other comment waits for approval.
+            comment.IsApproved = !moderate || comment.IsAuthor;
  
             _data.Create(comment);
  

@@ -63,6 +63,24 @@ namespace LiteBlog.Components
             return exists;
         }
  
+        /// <summary>
+        /// Copies the document to a new name, as GetNew gives it; false for an id that leads outside
+        /// the document folder or names no file.
+        /// </summary>
+        public bool Clone(string id)
+        {
+            string basePath = Path.GetFullPath(ConfigComponent.DocumentPath);
+            string physicalPath = Path.GetFullPath(Path.Combine(basePath, id));
+
+            if (!IsInFolder(basePath, physicalPath) || !System.IO.File.Exists(physicalPath))
+            {
+                return false;
+            }
+
+            System.IO.File.Copy(physicalPath, GetNew(id).PhysicalPath);
+            return true;
+        }
+
         private static bool IsInFolder(string folder, string path)
         {
             string separator = Path.DirectorySeparatorChar.ToString();

@@ -61,7 +61,9 @@ namespace LiteBlog.Components
             // An empty newCatId only removes the category.
             if (!string.IsNullOrEmpty(newCatId))
             {
-                Category newCategory = CategoryComponent.Get(newCatId);
+                // During CategoryComp.Update the new id is not stored yet; the data layer gives the
+                // category its name when the post is loaded.
+                Category newCategory = CategoryComponent.Get(newCatId) ?? new Category { CatID = newCatId };
                 post.Categories.Add(newCategory);
             }
             _data.Save(post);
@@ -91,6 +93,11 @@ namespace LiteBlog.Components
         internal string Unpublish(string fileId)
         {
             return _data.Unpublish(fileId);                        
+        }
+
+        internal List<DraftPost> GetScheduled()
+        {
+            return _data.GetScheduled();
         }
 
         internal bool CheckIfDraftExistsForPublishedPost(string fileId)

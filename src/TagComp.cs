@@ -115,9 +115,8 @@ namespace LiteBlog.Components
         [Resolve("SiteMapComponent"), Resolve("BlogComponent")]
         public MethodResult Delete(string id)
         {
-            // Posts are detached from this id before it is removed, passing an empty string as the
-            // replacement.
-            BlogComponent.ChangeCategory(id, String.Empty);
+            // Posts are detached from this tag before it is removed.
+            BlogComponent.RemoveTag(id);
             _data.Delete(id);
             SiteMapComponent.Delete(SiteMapType.Tag, GetSiteMapUrl(id).Location);
             return MethodResult.DeleteSuccess;

@@ -31,6 +31,8 @@ namespace LiteBlog.Components.Helpers
                     path = _context.GetPath(DataStoreType.Archive);
                     break;
  
+                // The feed is built from the published posts, so it goes when they change.
+                case CacheType.Feed:
                 case CacheType.Blog:
                     path = _context.GetPath(DataStoreType.Blog);
                     break;

@@ -1,6 +1,7 @@
 using System;
+using LiteBlog.Components;
 
-namespace LiteBlog.Components.Helpers
+namespace LiteBlog.Common.Components
 {
 	/// <summary>
 	/// Component of date time helpers
@@ -14,13 +15,32 @@ namespace LiteBlog.Components.Helpers
 		{
 			get
 			{
-				SettingsComp settings = new SettingsComp();
-				string zoneid = settings.Load().Timezone;
-				TimeZoneInfo tzi = TimeZoneInfo.FindSystemTimeZoneById(zoneid);
 				// Settings are loaded on every read, so a changed zone applies at once; an unknown
 				// zone id throws instead of falling back to server time.
-				DateTime est = TimeZoneInfo.ConvertTime(DateTime.Now, tzi);
+				DateTime est = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZone);
 				return est;
+			}
+		}
+
+		/// <summary>
+		/// The current offset from UTC of the time zone set in the settings
+		/// </summary>
+		internal static TimeSpan TimezoneOffset
+		{
+			get
+			{
+				return TimeZone.GetUtcOffset(DateTime.UtcNow);
+			}
+		}
+
+		private static TimeZoneInfo TimeZone
+		{
+			get
+			{
+				SettingsComp settings = ComponentFactory.SettingsComponent;
+				string zoneid = settings.Load().Timezone;
+				TimeZoneInfo tzi = TimeZoneInfo.FindSystemTimeZoneById(zoneid);
+				return tzi;
 			}
 		}
 	}

@@ -18,8 +18,8 @@ namespace LiteBlog.Components.SiteMap
 
         public List<SiteMapUrl> GetSiteMapItems()
         {
-            // Lists all pages, published or not, with priority 1.
-            return PageComponent.Get()
+            // Lists the published pages, with priority 1.
+            return PageComponent.GetPublished()
                                 .Select(page => new SiteMapUrl
                                 {
                                     Location = "/Page/" + page.FileId,

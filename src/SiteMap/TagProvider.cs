@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using LiteBlog.Common.Entities;
-using LiteBlog.XmlLayer.Providers;
 
 using LiteBlog.Components.Enums;
 using LiteBlog.Common.Components;

@@ -1,0 +1,10 @@
+using LiteBlog.Common.Entities;
+
+namespace LiteBlog.XmlLayer.Contracts
+{
+    public interface IStatData
+    {
+        Stat Load();
+        void Save(Stat stat);
+    }
+}
