@@ -5,6 +5,9 @@ using System.Threading;
 using System.Web;
 using System.Web.Hosting;
 
+// Mono fails now and then to create two application domains at once.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace LiteBlog.Tests
 {
     /// <summary>

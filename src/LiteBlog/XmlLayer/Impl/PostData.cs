@@ -47,6 +47,7 @@ namespace LiteBlog.XmlLayer.Impl
             {
                 DraftID = Guid.NewGuid().ToString("N"),
                 Title = title,
+                Contents = String.Empty,
                 Time = DateTimeHelper.Now,
                 UpdatedTime = DateTimeHelper.Now
             };
