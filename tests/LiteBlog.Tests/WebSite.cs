@@ -28,8 +28,15 @@ namespace LiteBlog.Tests
                 File.Copy(file, Path.Combine(root, "bin", Path.GetFileName(file)));
             }
 
-            var site = (WebSite)ApplicationHost.CreateApplicationHost(typeof(WebSite), "/", root);
-            site.Execute(body);
+            try
+            {
+                var site = (WebSite)ApplicationHost.CreateApplicationHost(typeof(WebSite), "/", root);
+                site.Execute(body);
+            }
+            finally
+            {
+                Directory.Delete(root, true);
+            }
         }
 
         /// <summary>
