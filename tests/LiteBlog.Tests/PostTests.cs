@@ -201,10 +201,11 @@ namespace LiteBlog.Tests
         {
             WebSite.Run(() =>
             {
-                ComponentFactory.SettingsComponent.Update(SettingType.Timezone, "Asia/Kolkata");
-                WebSite.WaitFor(() => ComponentFactory.SettingsComponent.Load().Timezone == "Asia/Kolkata");
+                // Written in the shipped UTC zone, shown in the zone that the blog has now.
                 ComponentFactory.BlogComponent.Publish(WriteDraft("Fed"));
                 WebSite.WaitFor(() => ComponentFactory.BlogComponent.Get("Fed") != null);
+                ComponentFactory.SettingsComponent.Update(SettingType.Timezone, "Asia/Kolkata");
+                WebSite.WaitFor(() => ComponentFactory.SettingsComponent.Load().Timezone == "Asia/Kolkata");
 
                 SyndicationFeed feed = ComponentFactory.FeedComponent.GetFeed();
                 SyndicationItem item = feed.Items.Single();
