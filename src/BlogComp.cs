@@ -262,14 +262,21 @@ namespace LiteBlog.Components
             });
         }
 
-        internal void RemoveTag(string tagId)
+        internal void ChangeTag(string oldTagId, Tag newTag)
         {
-            Change(GetPostsByTag(tagId), post =>
+            Change(GetPostsByTag(oldTagId), post =>
             {
                 Post whole = PostComponent.Load(post.FileID);
-                whole.Tags.RemoveAll(t => t.TagId == tagId);
+                foreach (PostInfo changed in new[] { whole, post })
+                {
+                    changed.Tags.RemoveAll(t => t.TagId == oldTagId);
+                    if (newTag != null)
+                    {
+                        changed.Tags.Add(newTag);
+                    }
+                }
+
                 PostComponent.Save(whole);
-                post.Tags.RemoveAll(t => t.TagId == tagId);
             });
         }
 

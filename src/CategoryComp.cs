@@ -63,14 +63,16 @@ namespace LiteBlog.Components
                 return MethodResult.DuplicateName;
             }
  
-            // A false result from the data layer does not stop the site-map add below.
             var isSuccess = _data.Create(item);
  
             var result = isSuccess ? MethodResult.CreateSuccess :
                                      MethodResult.Failure;
  
-            // The site-map entry is added even when the create failed.
-            SiteMapComponent.Add(SiteMapType.Category, GetSiteMapUrl(item.CatID));
+            // The site-map entry is added only when the create succeeded.
+            if (isSuccess)
+            {
+                SiteMapComponent.Add(SiteMapType.Category, GetSiteMapUrl(item.CatID));
+            }
             return result;
         }
  

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Web;
 using LiteBlog.Common.Components;
 using LiteBlog.Common.Entities;
 using LiteBlog.Components.Contracts;
@@ -50,8 +51,8 @@ namespace LiteBlog.Components
         {
             bool moderate = SettingsComponent.Load().CommentModeration;
  
-            // The stored text is the raw input, copied as is.
-            comment.Text = comment.RawComment;
+            // The stored text is the raw input, HTML-encoded for display.
+            comment.Text = HttpUtility.HtmlEncode(comment.RawComment);
             // With moderation off every comment is approved at once; with it on, only the author's
             // own comments are, and every other comment waits for approval.
             comment.IsApproved = !moderate || comment.IsAuthor;
@@ -70,7 +71,7 @@ namespace LiteBlog.Components
         public MethodResult Update(string olid, Comment comment)
         {
             // Updating resets Text from RawComment, so any edit made to Text alone is lost.
-            comment.Text = comment.RawComment;
+            comment.Text = HttpUtility.HtmlEncode(comment.RawComment);
             _data.Update(olid, comment);
  
             return MethodResult.UpdateSuccess;

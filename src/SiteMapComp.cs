@@ -60,9 +60,8 @@ namespace LiteBlog.Components
             bool result = true;
             foreach (SiteMapUrl item in items)
             {
-                // The && stops calling Add once one add reports false, so the remaining items are
-                // not written.
-                result = result && Add(type, item);
+                // Every item is added; the result is false when any add reports false.
+                result = Add(type, item) && result;
             }
 
             return result;

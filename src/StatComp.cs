@@ -23,11 +23,14 @@ namespace LiteBlog.Components
             Stat stat = (Stat)HttpContext.Current.Application["Stat"];
 
             string key = Stat.GetFeedKey(DateTimeHelper.Now);
-            // The first read in a period starts its feed key at 1, later reads add one.
-            stat.Feeds[key] = stat.Feeds.ContainsKey(key) ? stat.Feeds[key] + 1 : 1;
+            // The first read in a period starts its feed key at 1, later reads add one. The shared
+            // Stat is locked around each read-modify-write, as requests run at once.
+            lock (stat)
+            {
+                stat.Feeds[key] = stat.Feeds.ContainsKey(key) ? stat.Feeds[key] + 1 : 1;
+            }
 
-            // The same object is written back, so the mutation is already visible; no application
-            // lock is taken around the read-modify-write.
+            // The same object is written back, so the mutation is already visible.
             HttpContext.Current.Application["Stat"] = stat;
         }
 
@@ -35,9 +38,12 @@ namespace LiteBlog.Components
         {
             Stat stat = (Stat)HttpContext.Current.Application["Stat"];
             
-            stat.Hits++;
-            // Every hit also counts toward the current month's views.
-            stat.ViewsThisMonth++;
+            lock (stat)
+            {
+                stat.Hits++;
+                // Every hit also counts toward the current month's views.
+                stat.ViewsThisMonth++;
+            }
 
             HttpContext.Current.Application["Stat"] = stat;
         }
@@ -48,9 +54,12 @@ namespace LiteBlog.Components
 
             // Views are counted only for posts already registered through AddPost; unknown file
             // ids are ignored.
-            if (stat.PageVisits.ContainsKey(fileId))
+            lock (stat)
             {
-                stat.PageVisits[fileId].Views = stat.PageVisits[fileId].Views + 1;
+                if (stat.PageVisits.ContainsKey(fileId))
+                {
+                    stat.PageVisits[fileId].Views = stat.PageVisits[fileId].Views + 1;
+                }
             }
 
             HttpContext.Current.Application["Stat"] = stat;
@@ -60,7 +69,10 @@ namespace LiteBlog.Components
         {
             Stat stat = (Stat)HttpContext.Current.Application["Stat"];
 
-            stat.Visits++;
+            lock (stat)
+            {
+                stat.Visits++;
+            }
 
             HttpContext.Current.Application["Stat"] = stat;
         }
@@ -84,12 +96,17 @@ namespace LiteBlog.Components
         }
 
         /// <summary>
-        /// A null stat is ignored rather than saved.
+        /// A null stat is ignored rather than saved; a shared one is locked while it is written.
         /// </summary>
         public void Save(Stat stat)
         {
             if (stat != null)
-                _data.Save(stat);
+            {
+                lock (stat)
+                {
+                    _data.Save(stat);
+                }
+            }
         }
 
         /// <summary>
@@ -100,9 +117,12 @@ namespace LiteBlog.Components
         {
             Stat stat = (Stat)HttpContext.Current.Application["Stat"];
 
-            if (!stat.PageVisits.ContainsKey(postInfo.FileID))
+            lock (stat)
             {
-                stat.PageVisits.Add(postInfo.FileID, postInfo);
+                if (!stat.PageVisits.ContainsKey(postInfo.FileID))
+                {
+                    stat.PageVisits.Add(postInfo.FileID, postInfo);
+                }
             }
 
             HttpContext.Current.Application["Stat"] = stat;

@@ -65,14 +65,16 @@ namespace LiteBlog.Components
                 return MethodResult.DuplicateName;
             }
  
-            // A false result from the data layer still falls through to the site-map add below.
             var isSuccess = _data.Create(item);
  
             var result = isSuccess ? MethodResult.CreateSuccess :
                                      MethodResult.Failure;
  
-            // The site-map entry is added even when the create failed.
-            SiteMapComponent.Add(SiteMapType.Tag, GetSiteMapUrl(item.TagId));
+            // The site-map entry is added only when the create succeeded.
+            if (isSuccess)
+            {
+                SiteMapComponent.Add(SiteMapType.Tag, GetSiteMapUrl(item.TagId));
+            }
             return result;
         }
  
@@ -96,10 +98,11 @@ namespace LiteBlog.Components
                 return MethodResult.DuplicateName;
             }
  
-            // A renamed id moves the existing site-map URL; an unchanged id only refreshes its
-            // timestamp.
+            // A renamed id moves its posts and the existing site-map URL; an unchanged id only
+            // refreshes its timestamp.
             if (olid != item.TagId)
             {
+                BlogComponent.ChangeTag(olid, item);
                 SiteMapComponent.UpdateUrl(SiteMapType.Tag, GetSiteMapUrl(olid).Location, GetSiteMapUrl(item.TagId).Location);
             }
             else
@@ -116,7 +119,7 @@ namespace LiteBlog.Components
         public MethodResult Delete(string id)
         {
             // Posts are detached from this tag before it is removed.
-            BlogComponent.RemoveTag(id);
+            BlogComponent.ChangeTag(id, null);
             _data.Delete(id);
             SiteMapComponent.Delete(SiteMapType.Tag, GetSiteMapUrl(id).Location);
             return MethodResult.DeleteSuccess;

@@ -13,11 +13,11 @@ namespace LiteBlog.Components.Helpers
         {
             XmlWriterSettings settings = new XmlWriterSettings { Indent = true };
 
-            XmlWriter xmlWriter = XmlWriter.Create(path, settings);
-            root.Save(xmlWriter);
-            // The writer is closed only after a successful save; an exception in Save leaves it
-            // open.
-            xmlWriter.Close();
+            // The writer is closed even when Save throws.
+            using (XmlWriter xmlWriter = XmlWriter.Create(path, settings))
+            {
+                root.Save(xmlWriter);
+            }
         }
     }
 }

@@ -88,7 +88,7 @@ namespace LiteBlog.Tests
                 CommentComp comments = ComponentFactory.CommentComponent;
 
                 // The shipped settings moderate comments: a reader's waits, the author's does not.
-                Assert.Equal(MethodResult.Pending, comments.Create(new Comment { FileID = "p", RawComment = "reader" }));
+                Assert.Equal(MethodResult.Pending, comments.Create(new Comment { FileID = "p", RawComment = "reader <3" }));
                 Assert.Equal(MethodResult.CreateSuccess, comments.Create(new Comment { FileID = "p", RawComment = "author", IsAuthor = true }));
                 ComponentFactory.SettingsComponent.Update(Common.Enums.SettingType.CommentModeration, false);
                 WebSite.WaitFor(() => !ComponentFactory.SettingsComponent.Load().CommentModeration);
@@ -96,7 +96,7 @@ namespace LiteBlog.Tests
                 WebSite.WaitFor(() => comments.Get().Count == 3);
 
                 Comment reader = comments.GetUnapproved().Single();
-                Assert.Equal("reader", reader.Text);
+                Assert.Equal("reader &lt;3", reader.Text);
                 Assert.Equal(new[] { "author", "later" }, comments.GetApproved().Select(c => c.Text));
 
                 Assert.Equal(MethodResult.ApproveSuccess, comments.Approve(reader.ID));

@@ -172,9 +172,9 @@ namespace LiteBlog.Tests
                 CategoryComp categories = ComponentFactory.CategoryComponent;
                 PostComp posts = ComponentFactory.PostComponent;
                 DraftPost draft = WriteDraft("Moved");
-                categories.Create(new Category { CatID = "web", Name = "Web category" });
-                WebSite.WaitFor(() => categories.Get("web") != null);
-                draft.Categories.Add(categories.Get("web"));
+                categories.Create(new Category { CatID = "www", Name = "Web category" });
+                WebSite.WaitFor(() => categories.Get("www") != null);
+                draft.Categories.Add(categories.Get("www"));
                 ComponentFactory.BlogComponent.Publish(draft);
                 WebSite.WaitFor(() => ComponentFactory.BlogComponent.Get("Moved") != null);
 
@@ -187,12 +187,16 @@ namespace LiteBlog.Tests
                 WebSite.WaitFor(() => posts.Load("Moved").Categories.Count == 1);
                 Assert.Empty(ComponentFactory.BlogComponent.GetPostsByCategory("world"));
 
-                // Deleting the tag "web" leaves the category "web" on the post.
-                Assert.Equal(MethodResult.DeleteSuccess, ComponentFactory.TagComponent.Delete("web"));
+                Assert.Equal(MethodResult.UpdateSuccess, ComponentFactory.TagComponent.Update("web", new Tag { TagId = "www", Name = "Web" }));
+                WebSite.WaitFor(() => posts.Load("Moved").Tags.Single().TagId == "www");
+                Assert.Single(ComponentFactory.BlogComponent.GetPostsByTag("www"));
+
+                // Deleting the tag "www" leaves the category "www" on the post.
+                Assert.Equal(MethodResult.DeleteSuccess, ComponentFactory.TagComponent.Delete("www"));
                 WebSite.WaitFor(() => posts.Load("Moved").Tags.Count == 0);
-                Assert.Equal("web", posts.Load("Moved").Categories.Single().CatID);
-                Assert.Empty(ComponentFactory.BlogComponent.GetPostsByTag("web"));
-                Assert.Single(ComponentFactory.BlogComponent.GetPostsByCategory("web"));
+                Assert.Equal("www", posts.Load("Moved").Categories.Single().CatID);
+                Assert.Empty(ComponentFactory.BlogComponent.GetPostsByTag("www"));
+                Assert.Single(ComponentFactory.BlogComponent.GetPostsByCategory("www"));
             });
         }
 
