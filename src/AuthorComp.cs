@@ -60,34 +60,34 @@ namespace LiteBlog.Components
         /// Changes the user name, name, email and url; a new user name moves the author's posts.
         /// </summary>
         [Resolve("BlogComponent")]
-        public MethodResult Update(string olid, Author item)
+        public MethodResult Update(string oldId, Author item)
         {
-            Author author = Get(olid);
+            Author author = Get(oldId);
             if (author == null)
             {
                 return MethodResult.Failure;
             }
 
-            if (olid != item.ID && Get(item.ID) != null)
+            if (oldId != item.ID && Get(item.ID) != null)
             {
                 return MethodResult.DuplicateId;
             }
 
-            if (Get().Any(a => a.ID != olid && a.Email == item.Email))
+            if (Get().Any(a => a.ID != oldId && a.Email == item.Email))
             {
                 return MethodResult.DuplicateEmail;
             }
 
-            if (olid != item.ID)
+            if (oldId != item.ID)
             {
-                BlogComponent.ChangeAuthor(olid, item.ID);
+                BlogComponent.ChangeAuthor(oldId, item.ID);
             }
 
             author.ID = item.ID;
             author.Name = item.Name;
             author.Email = item.Email;
             author.Url = item.Url;
-            _data.Update(olid, author);
+            _data.Update(oldId, author);
             return MethodResult.UpdateSuccess;
         }
 

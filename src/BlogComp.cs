@@ -105,9 +105,9 @@ namespace LiteBlog.Components
         /// <summary>
         /// Changes the title and time of a published post.
         /// </summary>
-        public MethodResult Update(string olid, PostInfo item)
+        public MethodResult Update(string oldId, PostInfo item)
         {
-            PostInfo post = Get(olid);
+            PostInfo post = Get(oldId);
             if (post == null)
             {
                 return MethodResult.NotFound;
@@ -119,7 +119,7 @@ namespace LiteBlog.Components
             PostComponent.Update(post);
             _data.Save(post);
 
-            SiteMapComponent.Update(SiteMapType.Post, GetSiteMapUrl(olid));
+            SiteMapComponent.Update(SiteMapType.Post, GetSiteMapUrl(oldId));
             return MethodResult.UpdateSuccess;
         }
 
@@ -143,15 +143,15 @@ namespace LiteBlog.Components
         }
 
         /// <summary>
-        /// True when the post is published; fileId2 is the id of its draft, or empty when it has
+        /// True when the post is published; draftId is the id of its draft, or empty when it has
         /// none.
         /// </summary>
-        public bool PostExists(string fileId, out string fileId2)
+        public bool PostExists(string fileId, out string draftId)
         {
-            fileId2 = String.Empty;
+            draftId = String.Empty;
             if (PostComponent.CheckIfDraftExistsForPublishedPost(fileId))
             {
-                fileId2 = PostComponent.GetDraftForPublishedPost(fileId).DraftID;
+                draftId = PostComponent.GetDraftForPublishedPost(fileId).DraftID;
             }
 
             return Get(fileId) != null;

@@ -77,9 +77,9 @@ namespace LiteBlog.Components
         }
  
         [Resolve("SiteMapComponent"), Resolve("BlogComponent")]
-        public MethodResult Update(string olid, Category item)
+        public MethodResult Update(string oldId, Category item)
         {
-            Category old = Get(olid);
+            Category old = Get(oldId);
  
             if (old == null)
             {
@@ -97,10 +97,10 @@ namespace LiteBlog.Components
  
             // When the id changes, posts are moved to the new id before the site map and data are
             // updated.
-            if (olid != item.CatID)
+            if (oldId != item.CatID)
             {
-                BlogComponent.ChangeCategory(olid, item.CatID);
-                SiteMapComponent.UpdateUrl(SiteMapType.Category, GetSiteMapUrl(olid).Location, GetSiteMapUrl(item.CatID).Location);
+                BlogComponent.ChangeCategory(oldId, item.CatID);
+                SiteMapComponent.UpdateUrl(SiteMapType.Category, GetSiteMapUrl(oldId).Location, GetSiteMapUrl(item.CatID).Location);
             }
             else
             {
@@ -109,7 +109,7 @@ namespace LiteBlog.Components
  
             // Posts and the site map are already changed at this point, so a failure here leaves
             // them pointing at the new id.
-            _data.Update(olid, item); return MethodResult.UpdateSuccess;
+            _data.Update(oldId, item); return MethodResult.UpdateSuccess;
         }
  
         [Resolve("SiteMapComponent"), Resolve("BlogComponent")]

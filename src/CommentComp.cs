@@ -68,11 +68,11 @@ namespace LiteBlog.Components
             return MethodResult.CreateSuccess;
         }
  
-        public MethodResult Update(string olid, Comment comment)
+        public MethodResult Update(string oldId, Comment comment)
         {
             // Updating resets Text from RawComment, so any edit made to Text alone is lost.
             comment.Text = HttpUtility.HtmlEncode(comment.RawComment);
-            _data.Update(olid, comment);
+            _data.Update(oldId, comment);
  
             return MethodResult.UpdateSuccess;
         }

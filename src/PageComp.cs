@@ -77,10 +77,10 @@ namespace LiteBlog.Components
         }
 
         [Resolve("SiteMapComponent")]
-        public MethodResult Update(string olid, Page item)
+        public MethodResult Update(string oldId, Page item)
         {
-            // Throws if olid is unknown, since Get returns null.
-            Page existingPage = Get(olid);
+            // Throws if oldId is unknown, since Get returns null.
+            Page existingPage = Get(oldId);
 
             if (existingPage.FileId != item.FileId)
             {
@@ -102,7 +102,7 @@ namespace LiteBlog.Components
                 _data.Save(item);
 
                 // The sitemap entry is moved from the old location to the new one.
-                SiteMapComponent.UpdateUrl(SiteMapType.Page, GetSiteMapUrl(olid).Location, GetSiteMapUrl(item.FileId).Location);
+                SiteMapComponent.UpdateUrl(SiteMapType.Page, GetSiteMapUrl(oldId).Location, GetSiteMapUrl(item.FileId).Location);
             }
             else
             {

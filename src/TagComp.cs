@@ -79,9 +79,9 @@ namespace LiteBlog.Components
         }
  
         [Resolve("SiteMapComponent"), Resolve("BlogComponent")]
-        public MethodResult Update(string olid, Tag item)
+        public MethodResult Update(string oldId, Tag item)
         {
-            Tag old = Get(olid);
+            Tag old = Get(oldId);
  
             if (old == null)
             {
@@ -100,10 +100,10 @@ namespace LiteBlog.Components
  
             // A renamed id moves its posts and the existing site-map URL; an unchanged id only
             // refreshes its timestamp.
-            if (olid != item.TagId)
+            if (oldId != item.TagId)
             {
-                BlogComponent.ChangeTag(olid, item);
-                SiteMapComponent.UpdateUrl(SiteMapType.Tag, GetSiteMapUrl(olid).Location, GetSiteMapUrl(item.TagId).Location);
+                BlogComponent.ChangeTag(oldId, item);
+                SiteMapComponent.UpdateUrl(SiteMapType.Tag, GetSiteMapUrl(oldId).Location, GetSiteMapUrl(item.TagId).Location);
             }
             else
             {
@@ -112,7 +112,7 @@ namespace LiteBlog.Components
  
             // The site map is changed before the data, so a failure here leaves the site map
             // already pointing at the new id.
-            _data.Update(olid, item); return MethodResult.UpdateSuccess;
+            _data.Update(oldId, item); return MethodResult.UpdateSuccess;
         }
  
         [Resolve("SiteMapComponent"), Resolve("BlogComponent")]

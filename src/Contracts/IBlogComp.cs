@@ -17,9 +17,9 @@ namespace LiteBlog.Components.Contracts
         List<PostInfo> GetPublished();
 
         /// <summary>
-        /// The second file id is returned through the out parameter alongside the existence check.
+        /// The id of the post's draft is returned through the out parameter beside the existence check.
         /// </summary>
-        bool PostExists(string fileId, out string fileId2);
+        bool PostExists(string fileId, out string draftId);
         void DeleteAttachments(string fileId);
 
         MethodResult Publish(DraftPost draftPost);

@@ -15,7 +15,7 @@ namespace LiteBlog.Components.Contracts
         /// <summary>
         /// Takes the old id as a string so an update can also rename the item.
         /// </summary>
-        MethodResult Update(string olid, T item);
+        MethodResult Update(string oldId, T item);
         MethodResult Delete(U id);
     }    
 }
