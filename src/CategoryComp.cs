@@ -30,7 +30,7 @@ namespace LiteBlog.Components
                       .Aggregate((cur, next) => cur + ", " + next);
         }
  
-        #region ICatComp Members
+        #region ICategoryComp Members
         public List<Category> Get()
         {
             var cats = _cache.Get<List<Category>>(CacheType.Categories);

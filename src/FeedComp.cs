@@ -62,17 +62,17 @@ namespace LiteBlog.Components
             if (baseUrl == String.Empty)
             {
                 Uri uri = HttpContext.Current.Request.Url;
-                string scheme = uri.Scheme + "://" + uri.Host;
+                string hostUrl = uri.Scheme + "://" + uri.Host;
  
                 // Ports 80 for http and 443 for https are left out of the URL; any other port,
                 // e.g. 8080, is kept.
                 if (!uri.IsDefaultPort)
                 {
-                    scheme = scheme + ":" + uri.Port.ToString();
+                    hostUrl = hostUrl + ":" + uri.Port.ToString();
                 }
  
                 string relativePath = HttpContext.Current.Request.ApplicationPath;
-                baseUrl = scheme + relativePath;
+                baseUrl = hostUrl + relativePath;
             }
  
             // A trailing slash is ensured so "Post/" can be appended directly; an empty URL here

@@ -19,13 +19,13 @@ namespace LiteBlog.Components
         {
             // The page list is read from the cache and filled from the data layer on the first
             // miss. Callers share the cached list instance.
-            List<Page> Pages = _cache.Get<List<Page>>(CacheType.Pages);
-            if (Pages == null)
+            List<Page> pages = _cache.Get<List<Page>>(CacheType.Pages);
+            if (pages == null)
             {
-                Pages = _data.GetPages();
-                _cache.Put(CacheType.Pages, Pages);
+                pages = _data.GetPages();
+                _cache.Put(CacheType.Pages, pages);
             }
-            return Pages;
+            return pages;
         }
 
         public List<Page> GetPublished()

@@ -79,13 +79,12 @@ namespace LiteBlog.Components
 
             if (!exists)
             {
-                string priority = "daily";
                 // Pages and posts get changefreq monthly and everything else daily.
-                priority = (type == SiteMapType.Page || type == SiteMapType.Post) ? "monthly" : "daily";                
+                string changeFrequency = (type == SiteMapType.Page || type == SiteMapType.Post) ? "monthly" : "daily";
 
 
                 element = new XElement(urlName, new XElement(locName, location), new XElement(modName, url.LastModifiedTime.ToString(DateTimeFormat)), 
-                                        new XElement(freqName, priority), new XElement(priorityName, url.Priority.ToString()));
+                                        new XElement(freqName, changeFrequency), new XElement(priorityName, url.Priority.ToString()));
 
                 // New entries go to the top of the urlset.
                 doc.Root.AddFirst(element);

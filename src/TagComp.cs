@@ -39,7 +39,7 @@ namespace LiteBlog.Components
             var tags = _cache.Get<List<Tag>>(CacheType.Tags);
             if (tags == null)
             {
-                tags = _data.Get().OrderBy(cat => cat.Name).ToList();
+                tags = _data.Get().OrderBy(tag => tag.Name).ToList();
                 _cache.Put(CacheType.Tags, tags);
             }
  

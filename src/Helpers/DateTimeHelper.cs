@@ -17,10 +17,10 @@ namespace LiteBlog.Common.Components
 			{
 				// Settings are loaded on every read, so a changed zone applies at once; an unknown
 				// zone id throws instead of falling back to server time.
-				DateTime est = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZone);
+				DateTime blogTime = TimeZoneInfo.ConvertTime(DateTime.Now, TimeZone);
 				// A time of the blog's zone, not marked as UTC or server time even when the zone is
 				// one of those, so that it takes the blog's offset later (FeedComp).
-				return DateTime.SpecifyKind(est, DateTimeKind.Unspecified);
+				return DateTime.SpecifyKind(blogTime, DateTimeKind.Unspecified);
 			}
 		}
 

@@ -51,33 +51,33 @@ namespace LiteBlog.Components.Helpers
         /// <returns>Modified html string with syntax highlighting</returns>
         private static string SyntaxHighlight(string code, string language)
         {
-            CodeColorizer codeColor = new CodeColorizer();
-            ILanguage color = Languages.CSharp;
+            CodeColorizer colorizer = new CodeColorizer();
+            ILanguage codeLanguage = Languages.CSharp;
 
             // Any language not listed here keeps the C# colouring.
             switch (language)
             {
-                case ("csharp"): color = Languages.CSharp; break;
-                case ("c_cpp"): color = Languages.Cpp; break;
-                case ("html"): color = Languages.Html; break;
-                case ("css"): color = Languages.Css; break;
-                case ("vbnet"): color = Languages.VbDotNet; break;
-                case ("xml"): color = Languages.Xml; break;
-                case ("sql"): color = Languages.Sql; break;
-                case ("javascript"): color = Languages.JavaScript; break;
-                case ("java"): color = Languages.Java; break;
-                case ("php"): color = Languages.Php; break;
+                case ("csharp"): codeLanguage = Languages.CSharp; break;
+                case ("c_cpp"): codeLanguage = Languages.Cpp; break;
+                case ("html"): codeLanguage = Languages.Html; break;
+                case ("css"): codeLanguage = Languages.Css; break;
+                case ("vbnet"): codeLanguage = Languages.VbDotNet; break;
+                case ("xml"): codeLanguage = Languages.Xml; break;
+                case ("sql"): codeLanguage = Languages.Sql; break;
+                case ("javascript"): codeLanguage = Languages.JavaScript; break;
+                case ("java"): codeLanguage = Languages.Java; break;
+                case ("php"): codeLanguage = Languages.Php; break;
             }
 
-            string highlightedCode = codeColor.Colorize(code, color);
+            string highlightedCode = colorizer.Colorize(code, codeLanguage);
 
             // this html code must be parsed and passed inside a <pre> not inside a <div> tag for some reason
-            HtmlDocument doc3 = new HtmlDocument();
-            doc3.LoadHtml(highlightedCode);
+            HtmlDocument highlightedDoc = new HtmlDocument();
+            highlightedDoc.LoadHtml(highlightedCode);
             // Takes the content of the first child of the first child of the colorizer output, so
             // only the inner markup replaces the pre's content. This relies on the output always
             // having that nesting.
-            return doc3.DocumentNode.FirstChild.FirstChild.WriteContentTo();
+            return highlightedDoc.DocumentNode.FirstChild.FirstChild.WriteContentTo();
         }
     }
 }
