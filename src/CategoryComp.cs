@@ -161,13 +161,11 @@ namespace LiteBlog.Components
         /// </summary>
         private SiteMapUrl GetSiteMapUrl(string catId)
         {
-            var siteMapUrl = new SiteMapUrl
+            return new SiteMapUrl
             {
                 Location = "/" + catId,
                 LastModifiedTime = DateTime.UtcNow
             };
- 
-            return siteMapUrl;
         }
     }
 }

@@ -32,13 +32,11 @@ namespace LiteBlog.Components
                 } while (System.IO.File.Exists(physicalPath));
             }
  
-            Document document = new Document
+            return new Document
             {
                 PhysicalPath = physicalPath,
                 VirtualPath = String.Format("{0}/{1}", ConfigComponent.DocumentVirtualPath, fileName)
             };
- 
-            return document;
         }
  
         public bool Remove(string id)

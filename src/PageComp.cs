@@ -187,13 +187,12 @@ namespace LiteBlog.Components
 
         private SiteMapUrl GetSiteMapUrl(string fileId)
         {
-            SiteMapUrl url = new SiteMapUrl
+            return new SiteMapUrl
             {
                 Location = "/Page/" + fileId,
                 LastModifiedTime = DateTime.UtcNow,
                 Priority = 1f
             };
-            return url;
         }
     }
 }

@@ -159,8 +159,7 @@ namespace LiteBlog.Components
         /// </summary>
         private DraftPost LoadDraft(string fileId)
         {
-            Post post = Load(fileId);
-            return (DraftPost)post;
+            return (DraftPost)Load(fileId);
         }
 
         private void SaveDraft(Post post)

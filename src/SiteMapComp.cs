@@ -89,8 +89,7 @@ namespace LiteBlog.Components
                 // New entries go to the top of the urlset.
                 doc.Root.AddFirst(element);
 
-                string siteMapPath = GetSiteMapPath(type);
-                XmlHelper.Save(doc, siteMapPath);
+                XmlHelper.Save(doc, GetSiteMapPath(type));
             }
 
             // Returns false when the location was already present, and nothing is written in that
@@ -113,8 +112,7 @@ namespace LiteBlog.Components
                 element.Element(modName).Value = url.LastModifiedTime.ToString(DateTimeFormat);
                 element.Element(priorityName).Value = url.Priority.ToString();
 
-                string siteMapPath = GetSiteMapPath(type);
-                XmlHelper.Save(doc, siteMapPath);
+                XmlHelper.Save(doc, GetSiteMapPath(type));
             }
 
             return element != null;
@@ -130,8 +128,7 @@ namespace LiteBlog.Components
                 element.Element(modName).Value = DateTime.UtcNow.ToString(DateTimeFormat);
                 element.Element(locName).Value = GetEncodedLocation(newUrl);
 
-                string siteMapPath = GetSiteMapPath(type);
-                XmlHelper.Save(doc, siteMapPath);
+                XmlHelper.Save(doc, GetSiteMapPath(type));
             }
 
             return element != null;
@@ -147,8 +144,7 @@ namespace LiteBlog.Components
             {
                 element.Remove();
 
-                string siteMapPath = GetSiteMapPath(type);
-                XmlHelper.Save(doc, siteMapPath);
+                XmlHelper.Save(doc, GetSiteMapPath(type));
             }
 
             return element != null;
@@ -159,8 +155,7 @@ namespace LiteBlog.Components
         /// </summary>
         private XDocument GetSiteMap(SiteMapType type)
         {
-            string siteMapPath = GetSiteMapPath(type);
-            return XDocument.Load(siteMapPath);
+            return XDocument.Load(GetSiteMapPath(type));
         }
 
         /// <summary>

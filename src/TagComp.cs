@@ -166,13 +166,11 @@ namespace LiteBlog.Components
         /// </summary>
         private SiteMapUrl GetSiteMapUrl(string tagId)
         {
-            var siteMapUrl = new SiteMapUrl
+            return new SiteMapUrl
             {
                 Location = "/Tag/" + tagId,
                 LastModifiedTime = DateTime.UtcNow
             };
- 
-            return siteMapUrl;
         }
     }
 }

@@ -77,8 +77,7 @@ namespace LiteBlog.Components.Helpers
             }
  
             // The entry is dropped when the store file changes on disk.
-            CacheDependency dependency = new CacheDependency(path);
-            return dependency;
+            return new CacheDependency(path);
         }
     }
 }

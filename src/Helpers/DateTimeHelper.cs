@@ -39,10 +39,8 @@ namespace LiteBlog.Common.Components
 		{
 			get
 			{
-				SettingsComp settings = ComponentFactory.SettingsComponent;
-				string zoneid = settings.Load().Timezone;
-				TimeZoneInfo tzi = TimeZoneInfo.FindSystemTimeZoneById(zoneid);
-				return tzi;
+				string zoneid = ComponentFactory.SettingsComponent.Load().Timezone;
+				return TimeZoneInfo.FindSystemTimeZoneById(zoneid);
 			}
 		}
 	}
