@@ -80,7 +80,7 @@ namespace LiteBlog.Components
         {
             get
             {
-                return System.Web.VirtualPathUtility.ToAbsolute("~/Docs");
+                return VirtualPathUtility.ToAbsolute("~/Docs");
             }
         }
  
@@ -89,7 +89,7 @@ namespace LiteBlog.Components
             get
             {
                 // The folder is created on first read, so reading this property can write to disk.
-                string appPath = System.Web.HttpContext.Current.Server.MapPath("~");
+                string appPath = HttpContext.Current.Server.MapPath("~");
                 string docPath = Path.Combine(appPath, "Docs");
  
                 if (!Directory.Exists(docPath))

@@ -19,7 +19,7 @@ namespace LiteBlog.Components
             string extension = Path.GetExtension(fileName);
             string physicalPath = String.Format("{0}\\{1}", path, fileName);
  
-            if (System.IO.File.Exists(physicalPath))
+            if (File.Exists(physicalPath))
             {
                 int index = 0;
                 // Suffixes are tried from 1 upward, so with "r.pdf" and "r-1.pdf" already present
@@ -29,7 +29,7 @@ namespace LiteBlog.Components
                     index = index + 1;
                     fileName = String.Format("{0}-{1}{2}", fileWithoutExtension, index, extension);
                     physicalPath = String.Format("{0}\\{1}", path, fileName);
-                } while (System.IO.File.Exists(physicalPath));
+                } while (File.Exists(physicalPath));
             }
  
             return new Document
@@ -52,10 +52,10 @@ namespace LiteBlog.Components
                 return false;
             }
  
-            bool exists = System.IO.File.Exists(physicalPath);
+            bool exists = File.Exists(physicalPath);
             if (exists)
             {
-                System.IO.File.Delete(physicalPath);
+                File.Delete(physicalPath);
             }
  
             return exists;
@@ -70,12 +70,12 @@ namespace LiteBlog.Components
             string basePath = Path.GetFullPath(ConfigComponent.DocumentPath);
             string physicalPath = Path.GetFullPath(Path.Combine(basePath, id));
 
-            if (!IsInFolder(basePath, physicalPath) || !System.IO.File.Exists(physicalPath))
+            if (!IsInFolder(basePath, physicalPath) || !File.Exists(physicalPath))
             {
                 return false;
             }
 
-            System.IO.File.Copy(physicalPath, GetNew(id).PhysicalPath);
+            File.Copy(physicalPath, GetNew(id).PhysicalPath);
             return true;
         }
 
