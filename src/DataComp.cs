@@ -20,9 +20,9 @@ namespace LiteBlog.Components
 		/// </summary>
 		public DataComp()
 		{
-			ConfigComp website = new ConfigComp();
-			_data = website.Resolve<T>();
-			_cache = website.Resolve<ICacheComp>();
+			ConfigComp config = new ConfigComp();
+			_data = config.Resolve<T>();
+			_cache = config.Resolve<ICacheComp>();
 		}
 	}
 }
